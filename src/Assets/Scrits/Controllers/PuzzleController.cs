@@ -143,6 +143,15 @@ public class PuzzleController : MonoBehaviour
         playLevelBg();
     }
 
+    public void showNextItem(PuzzleItemController placed)
+    {
+        var piece = hiddenPieces[0];
+        hiddenPieces.RemoveAt(0);
+        piece.placeholder = placed.placeholder;
+        piece.transform.position = new Vector3(piece.placeholder.position.x, piece.placeholder.position.y, piece.transform.position.z);
+        piece.transform.DOScale(new Vector3(1.5f, 1.5f, 1), 0.5f).OnComplete(() => piece.collider2D.enabled = true);
+    }
+
     public void release()
     {
         foreach (Transform placeholder in placeholders)

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterAnimatorController : MonoBehaviour
+{
+    public Animator animator;
+}
