@@ -29,4 +29,48 @@ public class GameTests
         Assert.True(Shown(MenuController.Instance) && GameManager.Instance.music.isPlaying);
         Assert.Equal("English", PlayerPrefs.GetString("Language"));
     }
+
+    [Fact]
+    public void FlagSetsTheLanguageOfClarasVoice()
+    {
+        Run("wait 2,tap Language,tap Russian,tap Play,tap Level1");
+        Assert.Equal("Russian up", MenuController.Instance.ChooseLanguageButton.sprites[0].name);
+        Assert.Equal("Sounds/Russian/Start1", LanguageAudio.Instance.ClaraVoice.clip.name);
+    }
+
+    [Fact]
+    public void SwitchesMuteSoundsAndTheMusicPlayingNow()
+    {
+        Run("wait 2,tap Sounds,tap Music");
+        Assert.True(GameManager.Instance.music.mute);
+        Run("tap Play,tap Level1,tap Music");
+        Assert.True(LanguageAudio.Instance.ClaraVoice.mute);
+        Assert.False(LanguageAudio.Instance.ClaraCrying.mute);
+    }
+
+    [Fact]
+    public void NewGameForgetsProgressOnlyOnOk()
+    {
+        PlayerPrefs.SetInt("level_1", 1);
+        Run("wait 2,tap NewGame,tap Cancel,tap OK");
+        Assert.Equal(1, PlayerPrefs.GetInt("level_1"));
+        Run("tap NewGame,tap OK");
+        Assert.Equal(0, PlayerPrefs.GetInt("level_1"));
+        Assert.Equal(Vector3.zero, MenuController.Instance.newGameTable.transform.localScale);
+    }
+
+    [Fact]
+    public void BackInTheMenuQuits()
+    {
+        Run("wait 2,drag Play Rate,back");
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void MenuBackgroundFollowsTheGameType()
+    {
+        Host.Build(1);
+        Run("wait 2");
+        Assert.True(MenuController.Instance.menuBG[1].activeSelf && !MenuController.Instance.menuBG[0].activeSelf);
+    }
 }

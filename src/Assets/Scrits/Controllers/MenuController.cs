@@ -26,6 +26,32 @@ public class MenuController : BaseController
     private void Awake()
     {
         Instance = this;
+        ChooseLanguageButton.Pressed += () => flagPannel.transform.localScale = Vector3.one;
+        foreach (var flag in flags)
+        {
+            flag.Pressed += () =>
+            {
+                PlayerPrefs.SetString("Language", flag.name);
+                initLanguageButton();
+                flagPannel.transform.localScale = Vector3.zero;
+            };
+        }
+        sounds_btn.Pressed += AudioController.SwitchSounds;
+        music_btn.Pressed += AudioController.SwitchMusic;
+        newGameButton.Pressed += () => newGameTable.transform.localScale = Vector3.one;
+        cancleButton.Pressed += () => newGameTable.transform.localScale = Vector3.zero;
+        okButton.Pressed += newGame;
+        playButton.Pressed += () => GameManager.Instance.LayoutTransition(GameManager.Scenes.Levels);
+    }
+
+    private void newGame()
+    {
+        for (var i = 0; i <= PlaygroundController.Instance.puzzlesList.Count; i++)
+        {
+            PlayerPrefs.SetInt("level_" + i, 0);
+            PlayerPrefs.SetInt("Island" + i, 0);
+        }
+        newGameTable.transform.localScale = Vector3.zero;
     }
 	
 	public void RepositionSmallBanner(AdLayout BannerAdPosition)

@@ -40,6 +40,8 @@ public class PlaygroundController : BaseController
     private void Awake()
     {
         Instance = this;
+        soundButton.Pressed += AudioController.SwitchSounds;
+        musicButton.Pressed += AudioController.SwitchMusic;
     }
 
     public static int RandomSign()
