@@ -73,4 +73,49 @@ public class GameTests
         Run("wait 2");
         Assert.True(MenuController.Instance.menuBG[1].activeSelf && !MenuController.Instance.menuBG[0].activeSelf);
     }
+
+    [Fact]
+    public void OnlyOpenLevelsStartAndBackLeavesTheMap()
+    {
+        PlayerPrefs.SetInt("level_3", 1);
+        PlayerPrefs.SetInt("Island1", 1);
+        Run("wait 2,tap Play,tap Level2");
+        Assert.True(Shown(LevelController.Instance) && !LevelController.Instance.islands[2].activeSelf);
+        Run("back");
+        Assert.True(Shown(MenuController.Instance));
+        Run("tap Play,tap Level4");
+        Assert.Equal(3, PlaygroundController.Instance.LevelNumber);
+    }
+
+    [Fact]
+    public void PlacingEveryPieceWinsAndOpensTheNextLevel()
+    {
+        Run(Level1 + ",wait 2,drag Pieces Place2");
+        var puzzle = PlaygroundController.Instance.puzzle;
+        Assert.False(puzzle.pieces[0].isPlaced);
+        Assert.Equal(-1, puzzle.pieces[0].transform.position.x, 2);
+        Run($"drag {puzzle.pieces[0].name} Place1,wait 1,drag Pieces Place2,wait 1,drag Pieces Place3,wait 1,drag Pieces Place4");
+        Assert.True(puzzle.completedPuzzle.activeSelf && !LanguageAudio.Instance.ClaraCrying.isPlaying);
+        Assert.Equal("Sounds/English/Finish1", LanguageAudio.Instance.ClaraVoice.clip.name);
+        Run("wait 7");
+        Assert.True(Shown(LevelController.Instance) && LevelController.Instance.levels[1].collider2D.enabled);
+    }
+
+    [Fact]
+    public void PauseHoldsThePiecesUntilResume()
+    {
+        Run(Level1 + ",wait 2,tap Pause,drag Pieces Place1");
+        Assert.Equal(0, PlaygroundController.Instance.puzzle.completedPieces);
+        Run("tap Resume,drag Pieces Place1");
+        Assert.Equal(1, PlaygroundController.Instance.puzzle.completedPieces);
+    }
+
+    [Fact]
+    public void BackInThePlaygroundReleasesTheLevel()
+    {
+        Run(Level1 + ",back");
+        Assert.True(Shown(MenuController.Instance));
+        Assert.False(LanguageAudio.Instance.LevelBG[0].isPlaying || LanguageAudio.Instance.ClaraCrying.isPlaying);
+        Assert.DoesNotContain(Engine.All(), o => o.name == "Puzzle1(Clone)");
+    }
 }

@@ -42,6 +42,25 @@ public class PlaygroundController : BaseController
         Instance = this;
         soundButton.Pressed += AudioController.SwitchSounds;
         musicButton.Pressed += AudioController.SwitchMusic;
+        pauseButton.Pressed += () => setPaused(true);
+        resumeButton.Pressed += () => setPaused(false);
+    }
+
+    private void setPaused(bool paused)
+    {
+        gameState = paused ? GameStates.Paused : GameStates.Playing;
+        if (paused)
+        {
+            puzzle.pause();
+        }
+        else
+        {
+            puzzle.resume();
+        }
+        pauseButton.collider2D.enabled = !paused;
+        resumeButton.collider2D.enabled = paused;
+        pauseButton.transform.localScale = new Vector3(paused ? 0 : 0.7f, 0.7f, 1);
+        resumeButton.transform.localScale = new Vector3(paused ? 0.7f : 0, 0.7f, 1);
     }
 
     public static int RandomSign()
@@ -147,7 +166,8 @@ public class PlaygroundController : BaseController
         puzzle.puzzle.SetActive(false);
         puzzle.completedPuzzle.SetActive(true);
         AudioController.StopMusic(LanguageAudio.Instance.ClaraCrying);
-       
+        AudioController.PlayStream(LanguageAudio.Instance.ClaraVoice, LanguageAudio.Instance.GetSoundByName(puzzle.soundNameFinish.name, true), false);
+        puzzle.moveBG();
     }
     public override void Init()
     {        

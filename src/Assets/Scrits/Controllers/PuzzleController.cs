@@ -154,6 +154,10 @@ public class PuzzleController : MonoBehaviour
 
     public void release()
     {
+        foreach (var source in LanguageAudio.Instance.LevelBG)
+        {
+            AudioController.StopMusic(source);
+        }
         foreach (Transform placeholder in placeholders)
         {
             Destroy(placeholder.gameObject);
