@@ -105,7 +105,6 @@ public class PuzzleController : MonoBehaviour
         for (int num = 0; num < pieces.Count;num++ )
         {
             var index = num;
-            var j = num % showedPlaceholders.Count;
             if (num < showedPlaceholders.Count)
             {
                 pieces[num].placeholder = showedPlaceholders[num];
@@ -163,9 +162,9 @@ public class PuzzleController : MonoBehaviour
             Destroy(placeholder.gameObject);
         }
         placeholders.Clear();
-        foreach (PuzzleItemController transform in pieces)
+        foreach (PuzzleItemController piece in pieces)
         {
-            Destroy(transform.gameObject);
+            Destroy(piece.gameObject);
         }
         pieces.Clear();
         PlaygroundController.Instance.peppaController[GameManager.Instance.getGameType].animator.SetTrigger("Game Over");
