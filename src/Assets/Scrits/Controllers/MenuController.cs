@@ -79,12 +79,12 @@ public class MenuController : BaseController
         }
         else
         {
-            var l = PlayerPrefs.GetString("Language");
-            print("Lanuage is " + l);
-            Languages.Instance.SetLanguageByName(l);
+            var language = PlayerPrefs.GetString("Language");
+            print("Lanuage is " + language);
+            Languages.Instance.SetLanguageByName(language);
             foreach (var flag in flags)
             {
-                if (flag.name != l)
+                if (flag.name != language)
                 {
                     continue;
                 }
